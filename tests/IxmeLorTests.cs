@@ -11,7 +11,7 @@ public class IxmeLorTests
     public IxmeLorTests() => IxmeLor.Register(null);
 
     [Fact]
-    public void RegisteredGivesMenuForOneFolderOnly()
+    public void MenuForOneFolderOnlyWhileRegistered()
     {
         var parent = Assert.Single(extension.QueryContextMenu("a"));
         Assert.NotNull(parent.Bitmap);
