@@ -30,26 +30,26 @@ namespace IxmeLor
         {
             // This menu item will be a submenu, which tells us where the verb
             // came from.
-            ShellMenuItem subMenu = e.Menu.AddItem("SELLAVEX Image Resizer/Rotater", "parentitem", "Parent Folder");
-            subMenu.HasSubMenu = true;
+            ShellMenuItem parentItem = e.Menu.AddItem("SELLAVEX Image Resizer/Rotater", "parentitem", "Parent Folder");
+            parentItem.HasSubMenu = true;
 
-            System.IO.Stream m = Assembly.GetExecutingAssembly().GetManifestResourceStream("IxmeLor.SELLAVEX_Rotate_and_Resize.bmp");
-            Bitmap bmp = new Bitmap(m);
+            System.IO.Stream stream = Assembly.GetExecutingAssembly().GetManifestResourceStream("IxmeLor.SELLAVEX_Rotate_and_Resize.bmp");
+            Bitmap bmp = new Bitmap(stream);
 
-            subMenu.SetBitmap(bmp);
-            subMenu.SubMenu.AddItem("Normalize picture orientation in folder", "menuitem1", "Normalize orientation of pictures in a folder.");
-            subMenu.SubMenu.AddItem("Resize pictures in folder", "menuitem2", "Resize pictures in folder to a new target folder.");
+            parentItem.SetBitmap(bmp);
+            parentItem.SubMenu.AddItem("Normalize picture orientation in folder", "menuitem1", "Normalize orientation of pictures in a folder.");
+            parentItem.SubMenu.AddItem("Resize pictures in folder", "menuitem2", "Resize pictures in folder to a new target folder.");
         }
 
         protected override bool OnExecuteMenuItem(ExecuteItemEventArgs e)
         {
             //Read Install path
-            string pathInstall = "";
+            string installPath = "";
             Microsoft.Win32.RegistryKey key;
             key = Microsoft.Win32.Registry.CurrentUser.CreateSubKey("SOFTWARE\\SELLAVEX\\ImageResizeRotate\\");
             if (key.GetValue("InstallPath") != null)
             {
-                pathInstall = (string)key.GetValue("InstallPath");
+                installPath = (string)key.GetValue("InstallPath");
             }
             else
             {
@@ -61,7 +61,7 @@ namespace IxmeLor
             if (e.MenuItem.Verb == "menuitem1")
             {
                 //Normalize
-                System.Diagnostics.Process.Start(pathInstall + "\\SELLAVEXImageResizeRotate.exe", "\"-normalize\" \"" + TargetFiles[0] + "\"");
+                System.Diagnostics.Process.Start(installPath + "\\SELLAVEXImageResizeRotate.exe", "\"-normalize\" \"" + TargetFiles[0] + "\"");
                 return true;
             }
 
@@ -69,7 +69,7 @@ namespace IxmeLor
             if (e.MenuItem.Verb == "menuitem2")
             {
                 //Resize
-                System.Diagnostics.Process.Start(pathInstall + "\\SELLAVEXImageResizeRotate.exe", "\"-resize\" \"" + TargetFiles[0] + "\" \"-nocontext\"");
+                System.Diagnostics.Process.Start(installPath + "\\SELLAVEXImageResizeRotate.exe", "\"-resize\" \"" + TargetFiles[0] + "\" \"-nocontext\"");
                 return true;
             }
 
