@@ -1,7 +1,6 @@
 using System;
 
 using System.Reflection;
-using System.Resources;
 using System.Drawing;
 using LogicNP.EZShellExtensions;
 
@@ -34,9 +33,8 @@ namespace IxmeLor
             parentItem.HasSubMenu = true;
 
             System.IO.Stream stream = Assembly.GetExecutingAssembly().GetManifestResourceStream("IxmeLor.SELLAVEX_Rotate_and_Resize.bmp");
-            Bitmap bmp = new Bitmap(stream);
 
-            parentItem.SetBitmap(bmp);
+            parentItem.SetBitmap(new Bitmap(stream));
             parentItem.SubMenu.AddItem("Normalize picture orientation in folder", "menuitem1", "Normalize orientation of pictures in a folder.");
             parentItem.SubMenu.AddItem("Resize pictures in folder", "menuitem2", "Resize pictures in folder to a new target folder.");
         }
@@ -45,8 +43,7 @@ namespace IxmeLor
         {
             //Read Install path
             string installPath = "";
-            Microsoft.Win32.RegistryKey key;
-            key = Microsoft.Win32.Registry.CurrentUser.CreateSubKey("SOFTWARE\\SELLAVEX\\ImageResizeRotate\\");
+            Microsoft.Win32.RegistryKey key = Microsoft.Win32.Registry.CurrentUser.CreateSubKey("SOFTWARE\\SELLAVEX\\ImageResizeRotate\\");
             if (key.GetValue("InstallPath") != null)
             {
                 installPath = (string)key.GetValue("InstallPath");
